@@ -71,10 +71,9 @@ public class AdManager : MonoBehaviour {
 		//otherwise, if we do, kill this thing
 		else if(instance != this){
 			Destroy(this.gameObject);
+			return;
 		}
 
-		// Runs even for a duplicate that is being destroyed, so its configuration and ad setup
-		// below still execute this frame.
 		DontDestroyOnLoad(this.gameObject);
 
 		InitAdsConfiguration();

@@ -214,9 +214,7 @@ public class AdMob : AdRoot {
         }
 
         if (rewardBasedVideo != null && !rewardBasedVideo.IsLoaded() && lastVideoLoadedTime.Year != 1900) {
-            // TimeSpan.Seconds is only the seconds component (0 to 59), not the total; after 61
-            // seconds it reads 1.
-            if ((DateTime.Now - lastVideoLoadedTime).Seconds > reLoadDelay) {
+            if ((DateTime.Now - lastVideoLoadedTime).TotalSeconds > reLoadDelay) {
                 // The marker is reset first so a single failure causes a single retry.
                 lastVideoLoadedTime = DateTime.Parse("1/1/1900");
                 RequestRewardBaseVideo();
@@ -224,7 +222,7 @@ public class AdMob : AdRoot {
         }
 
         if (interstitialAd != null && !interstitialAd.IsLoaded() && lastInterstitalLoadedTime.Year != 1900) {
-            if ((DateTime.Now - lastInterstitalLoadedTime).Seconds > reLoadDelay) {
+            if ((DateTime.Now - lastInterstitalLoadedTime).TotalSeconds > reLoadDelay) {
                 lastInterstitalLoadedTime = DateTime.Parse("1/1/1900");
                 InitInterstital();
             }
@@ -233,7 +231,7 @@ public class AdMob : AdRoot {
         // Unlike the other two, the banner has no loaded check, so the failure stamp alone drives
         // the reload.
         if (BannerView != null && lastBannerLoadedTime.Year != 1900) {
-            if ((DateTime.Now - lastBannerLoadedTime).Seconds > reLoadDelay) {
+            if ((DateTime.Now - lastBannerLoadedTime).TotalSeconds > reLoadDelay) {
                 lastBannerLoadedTime = DateTime.Parse("1/1/1900");
                 InitBanner();
             }
