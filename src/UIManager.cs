@@ -656,7 +656,8 @@ public class UIManager : MonoBehaviour
         // it is 0.6. Running out ends the game the same way Skip does.
         while (t < GameManager.Instance.reviveCountDownTime)
         {
-            if (IsWatchAdToContinue)
+            // A revive taken or skipped ends the countdown.
+            if (IsWatchAdToContinue || !reviveUI.activeSelf)
             {
                 yield break;
             }
