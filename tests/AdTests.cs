@@ -1,0 +1,116 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class AdTests : GameTest
+{
+    static Queue<AdRoot> Videos => Get<Queue<AdRoot>>(AdManager.instance, "videoQueue");
+
+    [Fact]
+    public void TheAdsAreQueuedByPriorityAndReloadAfterShowing()
+    {
+        Assert.Equal(new[] { typeof(AdMob), typeof(AdUnity) }, Videos.Select(ad => ad.GetType()));
+        bool? watched = null;
+        AdManager.instance.ShowVideo(ok => watched = ok);
+        Engine.Frame();
+        Assert.True(watched);
+        Assert.Equal(new[] { typeof(AdMob), typeof(AdUnity) }, Videos.Select(ad => ad.GetType()));
+
+        AdManager.instance.ShowVideo(ok => watched = ok);
+        AdManager.instance.ShowVideo(ok => watched = ok);
+        Assert.False(AdManager.instance.VideoReady());
+        Engine.Frame();
+        Assert.Equal(2, Videos.Count);
+    }
+
+    [Fact]
+    public void AdRemovalIsKeptAndOtherPacksAreIgnored()
+    {
+        UI.BuyAdAway("Coins");
+        Assert.True(AdManager.instance.IsShowAdAway());
+        UI.BuyAdAway("AdAway");
+        Assert.False(Shown("adblockPlus"));
+        Log();
+
+        StartProgram();
+        Assert.False(Shown("adblockPlus"));
+        Assert.DoesNotContain("banner", Log());
+        Assert.False(AdManager.instance.InterstitalReady());
+        Assert.True(AdManager.instance.VideoReady());
+    }
+
+    [Fact]
+    public void EveryThirdGameOverShowsAnInterstitial()
+    {
+        Log();
+        Click(GameManager.Instance.GameOver);
+        Click(GameManager.Instance.GameOver);
+        Assert.DoesNotContain("interstitial", Log());
+        Click(GameManager.Instance.GameOver);
+        Assert.Contains("AdMob: showing the interstitial", Log());
+    }
+
+    [Fact]
+    public void ASkippedReviveCountsOneGameOver()
+    {
+        Click(UI.PlayBtn);
+        Click(GameManager.Instance.PlayerDie);
+        Engine.Run(0.6f);
+        Click(UI.SkipBtn);
+        Engine.Run(6f);
+        Assert.Equal(2, AdManager.instance.GameStateCountForShowAd);
+    }
+
+    [Fact]
+    public void AfterARestartTheAdsAreSetUpOnce()
+    {
+        Log();
+        Click(() => UI.RestartBtn(0));
+        Engine.Run(0.1f);
+        Assert.DoesNotContain("banner", Log());
+        Assert.Equal(2, Videos.Count);
+    }
+
+    [Fact]
+    public void AFailedLoadIsTriedAgainAfterReLoadDelay()
+    {
+        AllAdsId ids = AdManager.instance.GetAdmobAllAdsId();
+        ids.RewardId = "";
+        var admob = new AdMob();
+        var ready = new List<AdRoot>();
+        admob.AdReadyAction = ready.Add;
+        admob.InitReward();
+        admob.Update();
+        ids.RewardId = "ca-app-pub-3940256099942544/5224354917";
+        var failedAt = typeof(AdMob).GetField("lastVideoLoadedTime", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+
+        failedAt.SetValue(admob, DateTime.Now.AddSeconds(-40));
+        admob.Update();
+        admob.Update();
+        Assert.Empty(ready);
+
+        failedAt.SetValue(admob, DateTime.Now.AddSeconds(-70));
+        admob.Update();
+        admob.Update();
+        Assert.Equal(new AdRoot[] { admob }, ready);
+    }
+
+    [Fact]
+    public void InsertQueueOrdersOnlyTheFront()
+    {
+        var queue = new Queue<AdRoot>();
+        typeof(AdManager).GetField("videoQueue", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(AdManager.instance, queue);
+        AdRoot two = new AdUnity { PRI = 2 }, five = new AdUnity { PRI = 5 }, one = new AdUnity { PRI = 1 };
+        AdManager.instance.InsertQueue(two);
+        AdManager.instance.InsertQueue(five);
+        Assert.Equal(new[] { five, two }, queue);
+        AdManager.instance.InsertQueue(one);
+        Assert.Equal(new[] { two, five, one }, queue);
+
+        AdManager.instance.InsertQueue(new AdMob());
+        AdManager.instance.DeleteQueue(new AdUnity());
+        Assert.IsType<AdMob>(Assert.Single(queue));
+    }
+}
