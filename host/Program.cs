@@ -36,8 +36,8 @@ while ((line = Console.ReadLine()) != null)
             }
             Engine.Frame();
             break;
-        case "wait":
-            Engine.Run(float.Parse(name, CultureInfo.InvariantCulture));
+        case "wait" when float.TryParse(name, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds):
+            Engine.Run(seconds);
             break;
         case "show":
             Show(name);
@@ -63,14 +63,14 @@ static void Click(string name, string arg)
     }
     else
     {
-        object[] args = method.GetParameters().Select(p => Argument(p.ParameterType, arg)).ToArray();
         try
         {
-            method.Invoke(UIManager.Instance, args);
+            method.Invoke(UIManager.Instance, method.GetParameters().Select(p => Argument(p.ParameterType, arg)).ToArray());
         }
-        catch (TargetInvocationException e)
+        catch (Exception e)
         {
-            Console.WriteLine(e.InnerException.GetType().Name + ": " + e.InnerException.Message);
+            Exception error = e.InnerException ?? e;
+            Console.WriteLine(error.GetType().Name + ": " + error.Message);
         }
     }
 }

@@ -332,7 +332,14 @@ namespace UnityEngine
         static N.Quaternion In(Quaternion q) => new N.Quaternion(q.x, q.y, q.z, q.w);
         static Quaternion Out(N.Quaternion q) => new Quaternion(q.X, q.Y, q.Z, q.W);
 
-        public static Quaternion Euler(float x, float y, float z) => Out(N.Quaternion.CreateFromYawPitchRoll(y * Mathf.Deg2Rad, x * Mathf.Deg2Rad, z * Mathf.Deg2Rad));
+        // The half-angle sines and cosines are taken in double, so that x86 and Arm agree.
+        static N.Quaternion Turn(float degrees, float x, float y, float z)
+        {
+            float sin = (float)Math.Sin(degrees * Math.PI / 360), cos = (float)Math.Cos(degrees * Math.PI / 360);
+            return new N.Quaternion(x * sin, y * sin, z * sin, cos);
+        }
+
+        public static Quaternion Euler(float x, float y, float z) => Out(Turn(y, 0, 1, 0) * Turn(x, 1, 0, 0) * Turn(z, 0, 0, 1));
         public static Quaternion Euler(Vector3 euler) => Euler(euler.x, euler.y, euler.z);
         public static Quaternion Inverse(Quaternion q) => Out(N.Quaternion.Inverse(In(q)));
         public static Quaternion operator *(Quaternion a, Quaternion b) => Out(In(a) * In(b));
@@ -354,7 +361,6 @@ namespace UnityEngine
 
     public static class Mathf
     {
-        public const float Deg2Rad = (float)(Math.PI / 180);
         public static float Lerp(float a, float b, float t) => a + (b - a) * Math.Clamp(t, 0f, 1f);
         public static int RoundToInt(float f) => (int)Math.Round(f);
     }
