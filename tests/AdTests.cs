@@ -84,14 +84,13 @@ public class AdTests : GameTest
         admob.InitReward();
         admob.Update();
         ids.RewardId = "ca-app-pub-3940256099942544/5224354917";
-        var failedAt = typeof(AdMob).GetField("lastVideoLoadedTime", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
 
-        failedAt.SetValue(admob, DateTime.Now.AddSeconds(-40));
+        Set(admob, "lastVideoLoadedTime", DateTime.Now.AddSeconds(-40));
         admob.Update();
         admob.Update();
         Assert.Empty(ready);
 
-        failedAt.SetValue(admob, DateTime.Now.AddSeconds(-70));
+        Set(admob, "lastVideoLoadedTime", DateTime.Now.AddSeconds(-70));
         admob.Update();
         admob.Update();
         Assert.Equal(new AdRoot[] { admob }, ready);
@@ -101,7 +100,7 @@ public class AdTests : GameTest
     public void InsertQueueOrdersOnlyTheFront()
     {
         var queue = new Queue<AdRoot>();
-        typeof(AdManager).GetField("videoQueue", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(AdManager.instance, queue);
+        Set(AdManager.instance, "videoQueue", queue);
         AdRoot two = new AdUnity { PRI = 2 }, five = new AdUnity { PRI = 5 }, one = new AdUnity { PRI = 1 };
         AdManager.instance.InsertQueue(two);
         AdManager.instance.InsertQueue(five);

@@ -53,8 +53,12 @@ public abstract class GameTest
         return text;
     }
 
-    protected static T Get<T>(object target, string field) =>
-        (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target);
+    static FieldInfo FieldOf(object target, string field) =>
+        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+
+    protected static T Get<T>(object target, string field) => (T)FieldOf(target, field).GetValue(target);
+
+    protected static void Set(object target, string field, object value) => FieldOf(target, field).SetValue(target, value);
 
     protected static T Field<T>(string field) => Get<T>(UI, field);
 
