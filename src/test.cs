@@ -39,10 +39,9 @@ public class test : MonoBehaviour {
             transform.Translate(Gravity * Time.fixedDeltaTime);
 
 
-            // Landing is detected only when moving toward +x; for pointB.x below pointA.x the snap
-            // needs the x check to pass.
+            // Landing needs pointB's height and its x, reached from the side the jump starts on.
             if (transform.position.y <= pointB.y)
-                if (transform.position.x >= pointB.x)
+                if (pointB.x < pointA.x ? transform.position.x <= pointB.x : transform.position.x >= pointB.x)
                 {
                   
                     isTT = false;

@@ -36,6 +36,15 @@ public class SceneryTests : GameTest
         Assert.True(Find("Jump").position.y > jump.pointB.y + 1);
         Engine.Run(1f);
         Assert.Equal(jump.pointB, Find("Jump").position);
+
+        // A target to the left and above is reached by the arc too, not on the first step.
+        var left = new GameObject("Left").AddComponent<test>();
+        left.pointB = new Vector3(-4, 1, 0);
+        left.time = 1.5f;
+        Engine.Frame();
+        Assert.NotEqual(left.pointB, left.transform.position);
+        Engine.Run(1.6f);
+        Assert.Equal(left.pointB, left.transform.position);
     }
 
     [Fact]
