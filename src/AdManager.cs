@@ -308,6 +308,7 @@ public class AdManager : MonoBehaviour {
 		//Admob
 		if(admobVideo != null){
 			admobVideo.DeleteRewardBaseVideoEventhandler();
+			admobVideo.DestroyAds();
 		}
 		admobVideo = null;
 

@@ -3,6 +3,7 @@ using System.Collections;
 using GoogleMobileAds.Api;
 using System;
 using System.Collections.Generic;
+using System.Collections.Concurrent;
 
 /// <summary>
 /// Wraps the Google Mobile Ads rewarded video, interstitial and banner; SDK callbacks are queued
@@ -26,9 +27,10 @@ public class AdMob : AdRoot {
     private bool rewardFlag;
     /// <summary>
     /// One queue holds events for all three ad kinds, so every reaction to an SDK callback runs on
-    /// the Update caller's thread in arrival order.
+    /// the Update caller's thread in arrival order. The SDK may call back on its own thread, so the
+    /// queue is a concurrent one.
     /// </summary>
-    private Queue<AdMobEvent> videoEventQueue = new Queue<AdMobEvent>();
+    private ConcurrentQueue<AdMobEvent> videoEventQueue = new ConcurrentQueue<AdMobEvent>();
     /// <summary>
     /// A year of 1900 means no reload is pending; a failed load stamps the current time to start
     /// the retry wait.
@@ -94,6 +96,17 @@ public class AdMob : AdRoot {
             // Called when the ad click caused the user to leave the application.
             rewardBasedVideo.OnAdLeavingApplication -= HandleRewardBasedVideoLeftApplication;
         }
+    }
+
+    /// <summary>
+    /// Destroys the interstitial and the banner, so that a reset leaves neither behind.
+    /// </summary>
+    public void DestroyAds() {
+        if (interstitialAd != null) {
+            interstitialAd.Destroy();
+        }
+        if (BannerView != null)
+            BannerView.Destroy();
     }
 
     #region interstitial
@@ -170,8 +183,8 @@ public class AdMob : AdRoot {
     public override void Update() {
         // Drains every queued event each frame; REWARDED is queued before CLOSE, so AdClose sees
         // the reward flag already set.
-        while (videoEventQueue.Count != 0) {
-            switch (videoEventQueue.Dequeue()) {
+        while (videoEventQueue.TryDequeue(out AdMobEvent adMobEvent)) {
+            switch (adMobEvent) {
                 case AdMobEvent.LOADAD:
                 if (AdReadyAction != null) {
                     AdReadyAction(this);

@@ -71,6 +71,11 @@ public class AdTests : GameTest
         Engine.Run(0.1f);
         Assert.DoesNotContain("banner", Log());
         Assert.Equal(2, Videos.Count);
+
+        AdManager.instance.ResetAdManager();
+        string reset = Log();
+        Assert.Contains("AdMob: interstitial destroyed", reset);
+        Assert.Contains("AdMob: banner destroyed", reset);
     }
 
     [Fact]
@@ -94,6 +99,24 @@ public class AdTests : GameTest
         admob.Update();
         admob.Update();
         Assert.Equal(new AdRoot[] { admob }, ready);
+    }
+
+    [Fact]
+    public void CallbacksFromTheSdksThreadsAreAllHandled()
+    {
+        var admob = new AdMob();
+        int ready = 0;
+        admob.AdReadyAction = ad => ready++;
+        var sdk = new[] { new System.Threading.Thread(Raise), new System.Threading.Thread(Raise) };
+        foreach (var thread in sdk) thread.Start();
+        while (sdk.Any(thread => thread.IsAlive)) admob.Update();
+        admob.Update();
+        Assert.Equal(1000000, ready);
+
+        void Raise()
+        {
+            for (int i = 0; i < 500000; i++) admob.HandleRewardBasedVideoLoaded(null, EventArgs.Empty);
+        }
     }
 
     [Fact]
