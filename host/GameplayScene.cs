@@ -59,7 +59,7 @@ public static class GameplayScene
         Make<PlayerController>("Player");
         Make<SkyMoving>("Sky");
         Make<SMoving>("Sphere");
-        Make<test>("Jump", jump =>
+        Make<JumpArc>("Jump", jump =>
         {
             jump.pointA = new Vector3(0, 0, 0);
             jump.pointB = new Vector3(4, 1, 0);

@@ -31,14 +31,14 @@ public class SceneryTests : GameTest
     [Fact]
     public void TheJumpArcLandsOnPointB()
     {
-        var jump = GameObject.Find("Jump").GetComponent<test>();
+        var jump = GameObject.Find("Jump").GetComponent<JumpArc>();
         Engine.Run(0.7f);
         Assert.True(Find("Jump").position.y > jump.pointB.y + 1);
         Engine.Run(1f);
         Assert.Equal(jump.pointB, Find("Jump").position);
 
         // A target to the left and above is reached by the arc too, not on the first step.
-        var left = new GameObject("Left").AddComponent<test>();
+        var left = new GameObject("Left").AddComponent<JumpArc>();
         left.pointB = new Vector3(-4, 1, 0);
         left.time = 1.5f;
         Engine.Frame();

@@ -1,7 +1,7 @@
 using UnityEngine;
 //主角跳跃动作
 //平抛
-public class test : MonoBehaviour {
+public class JumpArc : MonoBehaviour {
 
     public Vector3 pointA;
     public Vector3 pointB;
@@ -9,12 +9,12 @@ public class test : MonoBehaviour {
     public float time=3;
     public float g= -10;
     private Vector3 Gravity;
-    private bool isTT;
-    private float dTime;
+    private bool isJumping;
+    private float elapsedTime;
 
 	// Use this for initialization
 	void Start () {
-        isTT = true;
+        isJumping = true;
         transform.position = pointA;    
         // Vertical speed is chosen so the arc lands on pointB after time seconds: vy = dy/t -
         // g*t/2, e.g. dy 0, t 3, g -10 gives vy 15.
@@ -29,11 +29,11 @@ public class test : MonoBehaviour {
 
     void FixedUpdate()
     {
-        if (isTT)
+        if (isJumping)
         {
             // Gravity speed grows with elapsed time, and is added on top of the constant launch
             // speed.
-            Gravity.y = g * (dTime += Time.fixedDeltaTime);//实时重力加速
+            Gravity.y = g * (elapsedTime += Time.fixedDeltaTime);//实时重力加速
 
             transform.Translate(speed * Time.fixedDeltaTime);
             transform.Translate(Gravity * Time.fixedDeltaTime);
@@ -44,7 +44,7 @@ public class test : MonoBehaviour {
                 if (pointB.x < pointA.x ? transform.position.x <= pointB.x : transform.position.x >= pointB.x)
                 {
                   
-                    isTT = false;
+                    isJumping = false;
                     // Snaps exactly to the target to remove the overshoot of the last fixed step.
                     transform.position = pointB;
 
