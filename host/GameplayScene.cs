@@ -58,7 +58,7 @@ public static class GameplayScene
         });
         Make<PlayerController>("Player");
         Make<SkyMoving>("Sky");
-        Make<SMoving>("Sphere");
+        Make<SphereMoving>("Sphere");
         Make<JumpArc>("Jump", jump =>
         {
             jump.pointA = new Vector3(0, 0, 0);

@@ -1,7 +1,7 @@
 using UnityEngine;
 //天空移动类
 public class SkyMoving : MonoBehaviour {
-    public static SkyMoving instor;
+    public static SkyMoving instance;
     public float rot;
     public GameObject sky;
 
@@ -15,7 +15,7 @@ public class SkyMoving : MonoBehaviour {
     // Use this for initialization
     void Start () {
 
-        instor = this;
+        instance = this;
         thisTransform = this.transform;
         SpeedT = new Vector3(Speed, Speed, 0);
     }

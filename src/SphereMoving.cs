@@ -1,6 +1,6 @@
 using UnityEngine;
 //球表面光线移动类
-public class SMoving : MonoBehaviour
+public class SphereMoving : MonoBehaviour
 {
     public float sMLep = -5;
 
