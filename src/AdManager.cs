@@ -25,7 +25,7 @@ public class AdManager : MonoBehaviour {
 	private Queue<AdRoot> interstitalQueue = new Queue<AdRoot>();
 	
 
-	private AdMob admobVideo;
+	private AdMob adMob;
 
 	private AdUnity adUnity;
 
@@ -83,10 +83,10 @@ public class AdManager : MonoBehaviour {
 		// cleared before InitAds reads them. On first run the current adAway value is saved
 		// instead.
 		if(PlayerPrefs.HasKey("adAway")){
-			adAway = PlayerPrefs.GetInt("adAway") == 0?false:true;
-			adsSwitch.AdmobBannerSwitch = PlayerPrefs.GetInt("adAway") == 0?true:false;
-			adsSwitch.AdmobInterstitalSwitch = PlayerPrefs.GetInt("adAway") == 0?true:false;
-			adsSwitch.UnityInterstitalSwitch = PlayerPrefs.GetInt("adAway") == 0?true:false;
+			adAway = PlayerPrefs.GetInt("adAway") != 0;
+			adsSwitch.AdmobBannerSwitch = PlayerPrefs.GetInt("adAway") == 0;
+			adsSwitch.AdmobInterstitalSwitch = PlayerPrefs.GetInt("adAway") == 0;
+			adsSwitch.UnityInterstitalSwitch = PlayerPrefs.GetInt("adAway") == 0;
 		}else{
 			PlayerPrefs.SetInt("adAway",adAway?1:0);
 		}
@@ -114,7 +114,7 @@ public class AdManager : MonoBehaviour {
 	/// True while ads are still on; a missing key reads as 0 and counts as on.
 	/// </summary>
 	public bool IsShowAdAway(){
-		return PlayerPrefs.GetInt("adAway") == 0? true: false;
+		return PlayerPrefs.GetInt("adAway") == 0;
 	}
 
 	/// <summary>
@@ -147,24 +147,24 @@ public class AdManager : MonoBehaviour {
 		if(adsSwitch.AdmobSwitch){
 
 			//Admob
-			admobVideo = new AdMob();
+			adMob = new AdMob();
 
-			admobVideo.PRI = adsSwitch.Admob_PRI;
+			adMob.PRI = adsSwitch.Admob_PRI;
 
-			updateAction += admobVideo.Update;
+			updateAction += adMob.Update;
 
 			if(adsSwitch.AdmobRewardSwitch){
-				admobVideo.InitReward();
-				admobVideo.AdReadyAction = InsertQueue;
+				adMob.InitReward();
+				adMob.AdReadyAction = InsertQueue;
 			}
 
 			if(adsSwitch.AdmobInterstitalSwitch){
-				admobVideo.InitInterstital();
-				admobVideo.AdInterstitalReadyAction = InsertInterstitalQueue;
+				adMob.InitInterstital();
+				adMob.AdInterstitalReadyAction = InsertInterstitalQueue;
 			}
 
 			if(adsSwitch.AdmobBannerSwitch){
-				admobVideo.InitBanner();
+				adMob.InitBanner();
 			}
 		}
 
@@ -193,66 +193,66 @@ public class AdManager : MonoBehaviour {
 	/// in front. Example: queue [PRI 2], insert PRI 5 gives [5, 2]; insert PRI 1 into [5, 2] gives
 	/// [2, 5, 1].
 	/// </summary>
-	public void InsertQueue(AdRoot adInsance){
+	public void InsertQueue(AdRoot adInstance){
 		//PRI
 		if(videoQueue.Count == 0){
-			videoQueue.Enqueue(adInsance);
+			videoQueue.Enqueue(adInstance);
 		}else{
 			// Dequeue then re-enqueue rotates the queue, so the old front moves behind the new ad
 			// or to the back.
-			AdRoot oldInsance = videoQueue.Dequeue();
-			if(oldInsance.PRI < adInsance.PRI){
-				videoQueue.Enqueue(adInsance);
-				videoQueue.Enqueue(oldInsance);
+			AdRoot oldInstance = videoQueue.Dequeue();
+			if(oldInstance.PRI < adInstance.PRI){
+				videoQueue.Enqueue(adInstance);
+				videoQueue.Enqueue(oldInstance);
 			}else{
-				videoQueue.Enqueue(oldInsance);
-				videoQueue.Enqueue(adInsance);
+				videoQueue.Enqueue(oldInstance);
+				videoQueue.Enqueue(adInstance);
 			}
 		}
 	}
 
-	public void InsertInterstitalQueue(AdRoot adInsance){
+	public void InsertInterstitalQueue(AdRoot adInstance){
 		//PRI
 		if(interstitalQueue.Count == 0){
-			interstitalQueue.Enqueue(adInsance);
+			interstitalQueue.Enqueue(adInstance);
 		}else{
-			AdRoot oldInsance = interstitalQueue.Dequeue();
-			if(oldInsance.PRI < adInsance.PRI){
-				interstitalQueue.Enqueue(adInsance);
-				interstitalQueue.Enqueue(oldInsance);
+			AdRoot oldInstance = interstitalQueue.Dequeue();
+			if(oldInstance.PRI < adInstance.PRI){
+				interstitalQueue.Enqueue(adInstance);
+				interstitalQueue.Enqueue(oldInstance);
 			}else{
-				interstitalQueue.Enqueue(oldInsance);
-				interstitalQueue.Enqueue(adInsance);
+				interstitalQueue.Enqueue(oldInstance);
+				interstitalQueue.Enqueue(adInstance);
 			}
 		}
 	}
 
-	public void DeleteQueue(AdRoot adInsance){
+	public void DeleteQueue(AdRoot adInstance){
 		// Loops exactly the starting count so each ad is dequeued once; every ad of the same
 		// runtime type as the argument is dropped, not just one instance.
 		for(int i = videoQueue.Count; i > 0; i--){
-			AdRoot oldInsance = videoQueue.Dequeue();
-			if(oldInsance.GetType() != adInsance.GetType()){
-				videoQueue.Enqueue(oldInsance);
+			AdRoot oldInstance = videoQueue.Dequeue();
+			if(oldInstance.GetType() != adInstance.GetType()){
+				videoQueue.Enqueue(oldInstance);
 			}
 		}
 	}
 
-	public void DeleteInterstitalQueue(AdRoot adInsance){
+	public void DeleteInterstitalQueue(AdRoot adInstance){
 		for(int i = interstitalQueue.Count; i > 0; i--){
-			AdRoot oldInsance = interstitalQueue.Dequeue();
-			if(oldInsance.GetType() != adInsance.GetType()){
-				interstitalQueue.Enqueue(oldInsance);
+			AdRoot oldInstance = interstitalQueue.Dequeue();
+			if(oldInstance.GetType() != adInstance.GetType()){
+				interstitalQueue.Enqueue(oldInstance);
 			}
 		}
 	}
 
 	public bool VideoReady(){
-		return !(videoQueue.Count == 0);
+		return videoQueue.Count != 0;
 	}
 
 	public bool InterstitalReady(){
-		return !(interstitalQueue.Count == 0);
+		return interstitalQueue.Count != 0;
 	}
 
 	/// <summary>
@@ -306,11 +306,11 @@ public class AdManager : MonoBehaviour {
 	public void ResetAdManager(){
 
 		//Admob
-		if(admobVideo != null){
-			admobVideo.DeleteRewardBaseVideoEventhandler();
-			admobVideo.DestroyAds();
+		if(adMob != null){
+			adMob.DeleteRewardBaseVideoEventhandler();
+			adMob.DestroyAds();
 		}
-		admobVideo = null;
+		adMob = null;
 
 		//Unity
 		adUnity = null;
@@ -334,7 +334,6 @@ public class AdManager : MonoBehaviour {
 	{
 		TextAsset jsonTextFile = Resources.Load<TextAsset>(path);
 		// Throws if the resource is missing, since Resources.Load then returns null.
-		T instance = JsonUtility.FromJson<T>(jsonTextFile.text);
-		return instance;
+		return JsonUtility.FromJson<T>(jsonTextFile.text);
 	}
 }
