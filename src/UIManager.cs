@@ -45,10 +45,10 @@ public class UIManager : MonoBehaviour
 
     private int doubleCoins;
 
-    private int coinsList1;
-    private int coinsList2;
-    private int coinsList3;
-    private int coinsList4;
+    private int gems1;
+    private int gems2;
+    private int gems3;
+    private int gems4;
 
     [SerializeField] RewardedCoinsController rewardCoinsControl;
 
@@ -233,7 +233,7 @@ public class UIManager : MonoBehaviour
         scoreTxt.text = "" + ScoreManager.Instance.Score;
         // Above 1000 coins, integer division gives whole thousands: 2500 shows as "2K", while
         // exactly 1000 still shows "1000".
-        coinTxt.text = "" + (CoinManager.Instance.Coins > 1000 ? CoinManager.Instance.Coins / 1000 + "" + "K" : CoinManager.Instance.Coins.ToString());
+        coinTxt.text = CoinManager.Instance.Coins > 1000 ? CoinManager.Instance.Coins / 1000 + "K" : CoinManager.Instance.Coins.ToString();
 
         if (DailyRewardController.Instance.CanRewardNow())
         {
@@ -282,7 +282,7 @@ public class UIManager : MonoBehaviour
             // Fill is the remaining time over the full period. With a one-hour period and 15
             // minutes left, it is 900 / 3600 = 0.25.
             float SecondsTotal = DailyDoublyController.Instance.rewardHours * 3600f + DailyDoublyController.Instance.rewardMinutes * 60f + DailyDoublyController.Instance.rewardSeconds;
-            GiftImg.GetComponent<Image>().fillAmount = float.Parse(DailyDoublyController.Instance.TimeUntilNextReward.TotalSeconds.ToString()) / SecondsTotal;
+            GiftImg.fillAmount = (float)DailyDoublyController.Instance.TimeUntilNextReward.TotalSeconds / SecondsTotal;
         }
     }
 
@@ -295,8 +295,7 @@ public class UIManager : MonoBehaviour
         int g = Mathf.RoundToInt(color.g * 255f);
         int b = Mathf.RoundToInt(color.b * 255f);
         int a = Mathf.RoundToInt(color.a * 255f);
-        string hex = String.Format("{0:X2}{1:X2}{2:X2}{3:X2}", r, g, b, a);
-        return hex;
+        return String.Format("{0:X2}{1:X2}{2:X2}{3:X2}", r, g, b, a);
     }
 
     /// <summary>
@@ -310,11 +309,7 @@ public class UIManager : MonoBehaviour
         byte g = byte.Parse(hex.Substring(2, 2), System.Globalization.NumberStyles.HexNumber);
         byte b = byte.Parse(hex.Substring(4, 2), System.Globalization.NumberStyles.HexNumber);
         byte a = byte.Parse(hex.Substring(6, 2), System.Globalization.NumberStyles.HexNumber);
-        float rFloat = r / 255f;
-        float gFloat = g / 255f;
-        float bFloat = b / 255f;
-        float aFloat = a / 255f;
-        return new Color(rFloat, gFloat, bFloat, aFloat);
+        return new Color(r / 255f, g / 255f, b / 255f, a / 255f);
     }
 
     public void GotoComment()
@@ -380,7 +375,7 @@ public class UIManager : MonoBehaviour
         PlayerController.Instance.pushColor(GameObject.Find("Player").transform.position.x.ToString());
     }
 
-    private IEnumerator GetPopx()
+    private IEnumerator PushPlayerXLater()
     {
         yield return new WaitForSeconds(0.5f);
         PlayerController.Instance.pushColor(GameObject.Find("Player").transform.position.x.ToString());
@@ -434,10 +429,10 @@ public class UIManager : MonoBehaviour
         {
             string[] getBossGem = coins.text.Split(',');
             doubleCoins = int.Parse(getBossGem[0]);
-            coinsList1 = int.Parse(getBossGem[1]);
-            coinsList2 = int.Parse(getBossGem[2]);
-            coinsList3 = int.Parse(getBossGem[3]);
-            coinsList4 = int.Parse(getBossGem[4]);
+            gems1 = int.Parse(getBossGem[1]);
+            gems2 = int.Parse(getBossGem[2]);
+            gems3 = int.Parse(getBossGem[3]);
+            gems4 = int.Parse(getBossGem[4]);
         }
         else
         {
@@ -471,7 +466,7 @@ public class UIManager : MonoBehaviour
             {
                 if (doubleCoins != 0)
                 {
-                    Instance.StartReward(0.5f, doubleCoins * 3, coinsList1 * 3, coinsList2 * 3, coinsList3 * 3, coinsList4 * 3);
+                    Instance.StartReward(0.5f, doubleCoins * 3, gems1 * 3, gems2 * 3, gems3 * 3, gems4 * 3);
                 }
                 else
                 {
@@ -677,20 +672,20 @@ public class UIManager : MonoBehaviour
     }
 
     #endregion
-    public void StartReward(float delay, int coins, int coinsList1, int coinsList2, int coinsList3, int coinsList4)
+    public void StartReward(float delay, int coins, int gems1, int gems2, int gems3, int gems4)
     {
-        StartCoroutine(RewardingCoins(delay, coins, coinsList1, coinsList2, coinsList3, coinsList4));
+        StartCoroutine(RewardingCoins(delay, coins, gems1, gems2, gems3, gems4));
     }
 
     /// <summary>
     /// The game-over panel is hidden before the reward controller is shown, after the given delay.
     /// </summary>
-    IEnumerator RewardingCoins(float delay, int coins, int coins1, int coins2, int coins3, int coins4)
+    IEnumerator RewardingCoins(float delay, int coins, int gems1, int gems2, int gems3, int gems4)
     {
         yield return new WaitForSeconds(delay);
         gameOverUI.SetActive(false);
         rewardCoinsControl.gameObject.SetActive(true);
-        rewardCoinsControl.StartReward(coins, coins1, coins2, coins3, coins4);
+        rewardCoinsControl.StartReward(coins, gems1, gems2, gems3, gems4);
     }
 
     public void TurnOffRewardBtn()
